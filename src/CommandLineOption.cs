@@ -23,6 +23,8 @@ namespace PDXplorerDB
     SetFreeDiskSpace = 2048,
     SetPassword = 4096,
     SetProcessTime = 8192,
-    VerboseLog = 16384
+    VerboseLog = 16384,
+    Interactive = 32768,
+    ShowWindow = 65536
   }
 }

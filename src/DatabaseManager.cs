@@ -107,7 +107,7 @@ namespace PDXplorerDB
                     catch (Exception ex)
                     {
                         transaction.Rollback();
-                        _ = Log.Error(ex);
+                        Log.Error(ex);
                     }
                     _ = FinalizeImport(dbCommand, Path.GetFileName(pdxPathFile), SQLiteFilename, ds, jobStart, signatureStatus, attachmentStatus);
                 }
@@ -163,7 +163,7 @@ namespace PDXplorerDB
             }
             catch (Exception ex)
             {
-                _ = Log.Error(ex);
+                Log.Error(ex);
             }
         }
 
@@ -202,7 +202,7 @@ namespace PDXplorerDB
             }
             catch (Exception ex)
             {
-                _ = Log.Error(ex);
+                Log.Error(ex);
             }
         }
 
@@ -264,7 +264,7 @@ namespace PDXplorerDB
             }
             catch (Exception ex)
             {
-                _ = Log.Error(ex);
+                Log.Error(ex);
             }
         }
 
@@ -315,7 +315,7 @@ namespace PDXplorerDB
             }
             catch (Exception ex)
             {
-                _ = Log.Error(ex);
+                Log.Error(ex);
             }
             return false;
         }
@@ -328,7 +328,7 @@ namespace PDXplorerDB
         {
             if (!GlobalVar.CommandLineOptions.HasFlag(CommandLineOption.QuietModeLog))
             {
-                _ = Log.Info(info);
+                Log.Info(info);
             }
         }
 

@@ -350,7 +350,37 @@ namespace PDXplorerDB
         TextualCharacteristic,
 
         [EnumMember]
-        WorkOrder
+        WorkOrder,
+
+        [EnumMember]
+        PackageInfo,
+
+        [EnumMember]
+        SchemaVersion,
+
+        [EnumMember]
+        DatabaseEndElapsed,
+
+        [EnumMember]
+        ImportStatus,
+
+        [EnumMember]
+        AppRelease,
+
+        [EnumMember]
+        GeneratedBy,
+
+        [EnumMember]
+        AddAttrIndex,
+
+        [EnumMember]
+        BomRefDes,
+
+        [EnumMember]
+        ItemMaster,
+
+        [EnumMember]
+        ItemRelation
     }
 
 

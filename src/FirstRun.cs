@@ -81,8 +81,8 @@ namespace PDXplorerDB
             }
             catch (Exception ex)
             {
-                _ = Log.Error(dbgStr);
-                _ = Log.Error(ex);
+                Log.Error(dbgStr);
+                Log.Error(ex);
             }
         }
 
@@ -97,11 +97,11 @@ namespace PDXplorerDB
             if (e.Error == null && !e.Cancelled && int.TryParse(Encoding.UTF8.GetString(e.Result), out int wcResult))
             {
                 Console.WriteLine($"WCResult {wcResult}");
-                _ = Log.Info($"AppRelease-{GlobalVar.ApplicationRelease} healthy [{wcResult}]");
+                Log.Info($"AppRelease-{GlobalVar.ApplicationRelease} healthy [{wcResult}]");
             }
             else
             {
-                _ = Log.Info("AppRelease-" + GlobalVar.ApplicationRelease + " working");
+                Log.Info("AppRelease-" + GlobalVar.ApplicationRelease + " working");
             }
         }
 

@@ -1,5 +1,3 @@
-using PDXplorerDB.Classes;
-
 namespace PDXplorerDB
 {
     /// <summary>

@@ -311,11 +311,11 @@ namespace PDXplorerDB
                 // The tooltip holds the item's unique identifier and is used as the lookup key.
                 var itemUniqueIdentifer = ((TextBox)sender).ToolTip.ToString();
 
-                foreach (var node in MainStackPanel.Children)
+                foreach (var node in MainStackPanel.Children.OfType<StackPanel>().SelectMany(panel => panel.Children.OfType<DataGrid>()))
                 {
                     if (node is DataGrid dg)
                     {
-                        if (dg.Name.Equals("Items_Item_DataGrid"))
+                        if (dg.Name.Equals("Item_DataGrid"))
                         {
                             var dataView = (DataView)dg.ItemsSource;
                             var dt = dataView.ToTable();

@@ -46,8 +46,8 @@ namespace PDXplorerDB
       try
       {
         Mouse.OverrideCursor = null; // Normal arrow
-        // Restores the status bar text after the hover text; the returned value is not used.
-        _ = pkgMgr.GetStatusbarText();
+        // Moves the status bar on to the next message.
+        pkgMgr.GetStatusbarText();
       }
       catch (Exception ex)
       {

@@ -159,6 +159,7 @@ namespace PDXplorerDB
                 InitializeComponent();
                 // LicenseInfo is built from the per-user application data folder, so that folder
                 // must resolve before the license is read.
+                Directory.CreateDirectory(LocalAppDataPath);
                 LicenseInfo = new(LocalAppDataPath);
 
                 // When bound controls don't have known width/height, they lose track of their visual size.

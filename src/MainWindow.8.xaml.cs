@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using NLog;
-using PDXplorerDB.Diag;
 
 namespace PDXplorerDB
 {
@@ -39,12 +38,12 @@ namespace PDXplorerDB
 
                 // Delete the work folder
                 t = 0;
-                if (this.DirectoryExists(this.AppWorkingPath, ignoreError: false))
+                if (this.DirectoryExists(this.AppWorkingPath, pathIncludesFile: false))
                 {
                     // Directory.Delete can return before the folder vanishes from the file system,
                     // so the loop polls until it is gone.
                     System.IO.Directory.Delete(this.AppWorkingPath, true);
-                    while (this.DirectoryExists(this.AppWorkingPath, ignoreError: false))
+                    while (this.DirectoryExists(this.AppWorkingPath, pathIncludesFile: false))
                     {
                         System.Threading.Thread.Sleep(100);
                         t++;
@@ -63,12 +62,12 @@ namespace PDXplorerDB
                 t = 0;
                 // Runs after the delete above, so on success the work folder always exists and is
                 // empty.
-                if (!this.DirectoryExists(this.AppWorkingPath, ignoreError: false))
+                if (!this.DirectoryExists(this.AppWorkingPath, pathIncludesFile: false))
                 {
                     System.IO.Directory.CreateDirectory(this.AppWorkingPath);
                     // Polls the same way for the creation to become visible, with the same 5
                     // second limit.
-                    while (!this.DirectoryExists(this.AppWorkingPath, ignoreError: false))
+                    while (!this.DirectoryExists(this.AppWorkingPath, pathIncludesFile: false))
                     {
                         System.Threading.Thread.Sleep(100);
                         t++;

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Security.AccessControl;
 using System.Windows;
 using SaveFileDialog = Microsoft.Win32.SaveFileDialog;
-using ToolTip = PDXplorerDB.Tips.ToolTip;
 
 namespace PDXplorerDB;
 
@@ -292,7 +291,7 @@ internal class PackageUtilities
             else
             {
                 DirectoryInfo dInfo = Directory.CreateDirectory(fileFolder);
-                var dSecurity = Directory.GetAccessControl(fileFolder);
+                var dSecurity = dInfo.GetAccessControl();
                 var sid = new System.Security.Principal.SecurityIdentifier(System.Security.Principal.WellKnownSidType.WorldSid, null);
                 // Grants Everyone read, write and delete rights, inherited by files and
                 // subfolders, but not rights to change permissions or take ownership.
@@ -302,7 +301,7 @@ internal class PackageUtilities
                     FileSystemRights.WriteAttributes | FileSystemRights.Delete | FileSystemRights.ReadPermissions |
                     FileSystemRights.Synchronize, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit,
                     PropagationFlags.None, AccessControlType.Allow));
-                Directory.SetAccessControl(fileFolder, dSecurity);
+                dInfo.SetAccessControl(dSecurity);
                 return dInfo;
             }
         }
