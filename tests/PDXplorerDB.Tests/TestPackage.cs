@@ -6,7 +6,7 @@ namespace PDXplorerDB.Tests
 {
     /// <summary>
     /// A small PDX package written to the IPC-2570 DTD in Const.cs: two items (a top-level one
-    /// with a BOM line to the other), an approved manufacturer part, a change with an affected
+    /// with a BOM line to the other), an approved manufacturer part, a supplier part, a change with an affected
     /// item, a BOM markup and an approver, a contact and an attachment whose file is in the zip.
     /// </summary>
     internal static class TestPackage
@@ -83,6 +83,9 @@ namespace PDXplorerDB.Tests
   <ManufacturerPart manufacturerPartIdentifier=""MX-9"" manufacturerPartUniqueIdentifier=""M1"" manufacturerName=""Maker Inc""
     globalManufacturerPartStatusCode=""Approved"" description=""Machined bracket""/>
  </ManufacturerParts>
+ <SupplierParts>
+  <SupplierPart supplierPartIdentifier=""SP-1"" supplierName=""Parts Depot"" description=""Screw pack""/>
+ </SupplierParts>
  <Contacts>
   <Contact contactName=""Ann Lee"" contactUniqueIdentifier=""C1"" contactIdentifier=""AL"" businessName=""Acme Corp""/>
  </Contacts>
