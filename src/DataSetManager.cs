@@ -667,28 +667,27 @@ namespace PDXplorerDB
             row[Const.CRelationLabel] = label;
             row[Const.CRelationRowSort] = Position(line);
             row[Const.CRowSequence] = Position(line);
-            if (parent != null)
-            {
-                row[Const.CParentId] = parent.Field<int>(Const.CItemMasterId);
-                row[Const.CParentClass] = Text(parent, Const.CClass);
-                row[Const.CParentOwner] = Text(parent, Const.COwner);
-                row[Const.CParentType] = Text(parent, Const.CType);
-                row[Const.CParentNumber] = Text(parent, Const.CNumber);
-                row[Const.CParentIteration] = Text(parent, Const.CRevision);
-                row[Const.CParentDescription] = Text(parent, Const.CDescription);
-            }
-            if (child != null)
-            {
-                row[Const.CChildId] = child.Field<int>(Const.CItemMasterId);
-                row[Const.CChildClass] = Text(child, Const.CClass);
-                row[Const.CChildOwner] = Text(child, Const.COwner);
-                row[Const.CChildType] = Text(child, Const.CType);
-                row[Const.CChildNumber] = Text(child, Const.CNumber);
-                row[Const.CChildIteration] = Text(child, Const.CRevision);
-                row[Const.CChildDescription] = Text(child, Const.CDescription);
-            }
+            CopyMaster(row, parent, Const.CParentId, Const.CParentClass, Const.CParentOwner, Const.CParentType, Const.CParentNumber, Const.CParentIteration, Const.CParentDescription);
+            CopyMaster(row, child, Const.CChildId, Const.CChildClass, Const.CChildOwner, Const.CChildType, Const.CChildNumber, Const.CChildIteration, Const.CChildDescription);
             relation.Rows.Add(row);
             return row;
+        }
+
+        /// <summary>
+        /// Copies an ItemMaster row into the parent or child columns of a relation row.
+        /// </summary>
+        private static void CopyMaster(DataRow row, DataRow master, params string[] columns)
+        {
+            if (master == null)
+            {
+                return;
+            }
+            row[columns[0]] = master.Field<int>(Const.CItemMasterId);
+            string[] values = { Const.CClass, Const.COwner, Const.CType, Const.CNumber, Const.CRevision, Const.CDescription };
+            for (int i = 0; i < values.Length; i++)
+            {
+                row[columns[i + 1]] = Text(master, values[i]);
+            }
         }
 
         /// <summary>

@@ -9,14 +9,8 @@ using Xunit;
 
 namespace PDXplorerDB.Tests
 {
-    public class DataSetManagerTests : IDisposable
+    public class DataSetManagerTests : TempFolderTest
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "pdxdb-" + Guid.NewGuid().ToString("N"));
-
-        public DataSetManagerTests() => Directory.CreateDirectory(folder);
-
-        public void Dispose() => Directory.Delete(folder, true);
-
         /// <summary>
         /// Loads the package as PackageManager.ConvertPackageData does.
         /// </summary>

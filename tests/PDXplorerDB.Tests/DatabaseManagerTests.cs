@@ -8,14 +8,8 @@ using Xunit;
 
 namespace PDXplorerDB.Tests
 {
-    public class DatabaseManagerTests : IDisposable
+    public class DatabaseManagerTests : TempFolderTest
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "pdxdb-" + Guid.NewGuid().ToString("N"));
-
-        public DatabaseManagerTests() => Directory.CreateDirectory(folder);
-
-        public void Dispose() => Directory.Delete(folder, true);
-
         private static DataSet SmallDataSet()
         {
             var ds = new DataSet();

@@ -8,18 +8,9 @@ using Xunit;
 
 namespace PDXplorerDB.Tests
 {
-    public class QueryDatabaseTests : IDisposable
+    public class QueryDatabaseTests : TempFolderTest
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "pdxdb-" + Guid.NewGuid().ToString("N"));
         private readonly string shippedQueries = Path.Combine(Path.GetDirectoryName(typeof(DataSetManager).Assembly.Location), Const.FileSQLiteQueryDb);
-
-        public QueryDatabaseTests() => Directory.CreateDirectory(folder);
-
-        public void Dispose()
-        {
-            SQLiteConnection.ClearAllPools();
-            Directory.Delete(folder, true);
-        }
 
         private static DataTable Fill(SQLiteConnection connection, string sql)
         {

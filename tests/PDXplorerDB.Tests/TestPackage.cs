@@ -1,3 +1,5 @@
+using System;
+using System.Data.SQLite;
 using System.IO;
 using System.Text;
 using ICSharpCode.SharpZipLib.Zip;
@@ -111,6 +113,22 @@ namespace PDXplorerDB.Tests
             zip.PutNextEntry(new ZipEntry(name));
             zip.Write(data, 0, data.Length);
             zip.CloseEntry();
+        }
+    }
+
+    /// <summary>
+    /// A new folder for each test, removed with the pooled SQLite files in it.
+    /// </summary>
+    public abstract class TempFolderTest : IDisposable
+    {
+        protected readonly string folder = Path.Combine(Path.GetTempPath(), "pdxdb-" + Guid.NewGuid().ToString("N"));
+
+        protected TempFolderTest() => Directory.CreateDirectory(folder);
+
+        public void Dispose()
+        {
+            SQLiteConnection.ClearAllPools();
+            Directory.Delete(folder, true);
         }
     }
 }
