@@ -133,7 +133,7 @@ namespace PDXplorerDB
 
                 List<DataTable> elementTables = ds.Tables.Cast<DataTable>().ToList();
                 RenumberRows(ds);
-                AddParentColumns(ds, elementTables);
+                AddParentColumns(elementTables);
                 EnsureColumns(ds);
                 IndexRows(ds);
                 SetPackageProperties(ds);
@@ -322,7 +322,7 @@ namespace PDXplorerDB
         /// id of that element's own holder, so a BOM line's Jump_Id is the Item owning its
         /// BillOfMaterial.
         /// </summary>
-        private void AddParentColumns(DataSet ds, List<DataTable> elementTables)
+        private void AddParentColumns(List<DataTable> elementTables)
         {
             var parentOf = new Dictionary<int, int>();
             foreach (DataTable table in elementTables)
