@@ -411,9 +411,8 @@ namespace PDXplorerDB
 
         private void SetPackageProperties(DataSet ds)
         {
-            DataTable root = ds.Tables[nameof(PDXElement.ProductDataeXchangePackage)];
-            DataRow row = root.Rows[0];
-            PackageSequenceId = row.Field<int>(root.TableName + Const.NameSuffixId);
+            DataRow row = ds.Tables[nameof(PDXElement.ProductDataeXchangePackage)].Rows[0];
+            PackageSequenceId = Id(row);
             PackageDocumentIdentifier = Text(row, Const.CXThisDocumentIdentifier).Trim();
             PackageContactName = Text(row, Const.CXOriginatedByContactName);
             PackageContactId = Text(row, Const.CXOriginatedByContactUniqueIdentifier);
@@ -475,7 +474,7 @@ namespace PDXplorerDB
             foreach (DataRow item in Rows(ds, nameof(PDXElement.Item)))
             {
                 string lifecycle = Text(item, Const.CXGlobalLifeCyclePhaseCode);
-                AddMasterRow(master, item, Text(item, Const.CXItemUniqueIdentifier), FirstText(item, Const.CXItemClassification) is { Length: > 0 } itemClass ? itemClass : Const.EnumClassPart,
+                AddMasterRow(master, item, Text(item, Const.CXItemUniqueIdentifier), Text(item, Const.CXItemClassification) is { Length: > 0 } itemClass ? itemClass : Const.EnumClassPart,
                     Text(item, Const.CXOwnerName), Text(item, Const.CXOwnerContactUniqueIdentifier), Text(item, Const.CXGlobalProductTypeCode), Text(item, Const.CXItemIdentifier),
                     Text(item, Const.CXRevisionIdentifier), lifecycle, lifecycle, Text(item, Const.CXRevisionReleasedDate), Text(item, Const.CXGlobalProductUnitOfMeasureCode));
             }
