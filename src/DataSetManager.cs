@@ -51,6 +51,15 @@ namespace PDXplorerDB
             { "siemensag", GeneratorClass.Siemens },
         };
 
+        /// <summary>
+        /// Element tables that the views read without a check; a package that lacks one gets it empty.
+        /// </summary>
+        private static readonly string[] ViewedTables =
+        {
+            nameof(PDXElement.Attachment), nameof(PDXElement.AdditionalAttribute), nameof(PDXElement.AffectedItem), nameof(PDXElement.BillOfMaterialItem),
+            nameof(PDXElement.Change), nameof(PDXElement.Contact), nameof(PDXElement.Item), nameof(PDXElement.ManufacturerPart),
+        };
+
         // Row lookups of the package being loaded, by global row id.
         private Dictionary<int, DataRow> rowById = new();
         private Dictionary<DataRow, int> positionOf = new();
@@ -131,6 +140,10 @@ namespace PDXplorerDB
                 }
                 PDXGeneratorClass = ClassifyGenerator(generatedBy);
 
+                foreach (string tableName in ViewedTables.Where(t => !ds.Tables.Contains(t)))
+                {
+                    ds.Tables.Add(tableName);
+                }
                 List<DataTable> elementTables = ds.Tables.Cast<DataTable>().ToList();
                 RenumberRows(ds);
                 AddParentColumns(elementTables);
@@ -564,9 +577,8 @@ namespace PDXplorerDB
                 row[Const.CChildClass] = Const.EnumClassFile;
                 row[Const.CChildType] = isFileIn == Const.EnumYes ? Const.EnumFileIncluded
                     : uri.StartsWith("http", StringComparison.OrdinalIgnoreCase) ? Const.EnumFileWeblink : Const.EnumFileFilename;
-                row[Const.CChildNumber] = FirstText(file, Const.CXReferenceName, Const.CXFileIdentifier, Const.CXUniversalResourceIdentifier);
+                row[Const.CChildNumber] = row[Const.CChildDescription] = FirstText(file, Const.CXReferenceName, Const.CXFileIdentifier, Const.CXUniversalResourceIdentifier);
                 row[Const.CChildIteration] = Text(file, Const.CXVersionIdentifer);
-                row[Const.CChildDescription] = Text(file, Const.CXDescription);
                 row[Const.CIsFileIn] = isFileIn;
             }
 

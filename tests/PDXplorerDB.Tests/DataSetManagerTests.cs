@@ -87,7 +87,8 @@ namespace PDXplorerDB.Tests
             Assert.Equal(screw.Field<int>("Item_Id"), bom.Field<int>(Const.CChildId));
             Assert.Equal(("2", "R1,R2", 10), (bom.Field<string>(Const.CRowQuantity), bom.Field<string>(Const.CRowRefDes), bom.Field<int>(Const.CRowSequence)));
             Assert.Equal(changeId, relation.Select("RelationLabel = 'MarkupBOM'").Single().Field<int>(Const.CChangeId));
-            Assert.Equal(ds.Tables["Attachment"].Rows[0].Field<int>("Attachment_Id"), relation.Select("RelationLabel = 'File'").Single().Field<int>(Const.CChildId));
+            DataRow file = relation.Select("RelationLabel = 'File'").Single();
+            Assert.Equal((ds.Tables["Attachment"].Rows[0].Field<int>("Attachment_Id"), "spec.pdf"), (file.Field<int>(Const.CChildId), file.Field<string>(Const.CChildDescription)));
             Assert.Equal(screw.Field<int>("Item_Id"), relation.Select("RelationLabel = 'Reference'").Single().Field<int>(Const.CChildId));
             Assert.Equal(ds.Tables["ManufacturerPart"].Rows[0].Field<int>("ManufacturerPart_Id"), relation.Select("RelationLabel = 'Source'").Single().Field<int>(Const.CChildId));
             Assert.All(new[] { Const.CParentId, Const.CChildId, Const.CChangeId, Const.CRelationRowSort, Const.CMarkupRowSort },
@@ -129,8 +130,17 @@ namespace PDXplorerDB.Tests
             Assert.Equal(GeneratorClass.NotSpecified, manager.PDXGeneratorClass);
             Assert.True(manager.PackageGeneratedBy.Split('/').Length >= 3);
             Assert.Equal("P2", manager.PackageDocumentIdentifier);
-            Assert.False(manager.PackageDataSet.Tables.Contains("Item"));
-            Assert.False(manager.PackageDataSet.Tables.Contains("Contact"));
+            // The tables that the package tab's metrics and the BOM tree read exist, empty and keyed.
+            DataSet ds = manager.PackageDataSet;
+            foreach (string table in new[] { "Attachment", "AdditionalAttribute", "AffectedItem", "BillOfMaterialItem", "Change", "Contact", "Item", "ManufacturerPart" })
+            {
+                Assert.Empty(ds.Tables[table].Rows);
+                Assert.True(ds.Tables[table].Columns.Contains(table + Const.NameSuffixId));
+            }
+            Assert.Empty(ds.Tables["Attachment"].Select("isFileIn = 'Yes'"));
+            Assert.Empty(ds.Tables["BillOfMaterialItem"].Select("Jump_Id = 0"));
+            Assert.False(ds.Tables.Contains("SupplierPart"));
+            Assert.False(ds.Tables.Contains("BillOfMaterial"));
         }
 
         [Fact]

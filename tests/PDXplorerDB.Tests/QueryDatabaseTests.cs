@@ -24,7 +24,9 @@ namespace PDXplorerDB.Tests
         public void EveryShippedQuery_RunsAgainstThePackageDatabase_WithTheIdOfItsElement()
         {
             var manager = new DataSetManager();
-            string pdx = TestPackage.Write(folder, TestPackage.PDXpertGenerator);
+            // A second BOM line, find number 2, after the line with find number 10.
+            string pdx = TestPackage.Write(folder, null, TestPackage.Xml(TestPackage.PDXpertGenerator).Replace("</BillOfMaterial>",
+                @"<BillOfMaterialItem proprietarySequenceIdentifier=""2"" billOfMaterialItemIdentifier=""100-009"" itemQuantity=""1""/></BillOfMaterial>"));
             Assert.True(DataSetManagerTests.Load(manager, pdx));
             DataSet ds = manager.PackageDataSet;
             var database = new DatabaseManager(folder);
@@ -41,7 +43,7 @@ namespace PDXplorerDB.Tests
             {
                 string element = query.Field<string>("Element");
                 string name = query.Field<string>("Name");
-                string idTable = element != Const.TItemMaster ? element : name.StartsWith("Change ") ? "Change" : "Item";
+                string idTable = element != Const.TItemMaster ? element : "Item";
                 int id = manager.GetElementRowId(idTable, 0);
                 Assert.True(id > 0, $"{element}: {name}");
                 string sql = query.Field<string>("SQL");
@@ -50,7 +52,7 @@ namespace PDXplorerDB.Tests
             }
             Assert.True(rowsReturned > 0);
             string bom = shipped.Select("Element = 'Item' AND Name = 'Bill of materials'").Single().Field<string>("SQL");
-            Assert.Equal(1, Fill(package, string.Format(bom, manager.GetElementRowId("Item", 0))).Rows.Count);
+            Assert.Equal(new[] { "2", "10" }, Fill(package, string.Format(bom, manager.GetElementRowId("Item", 0))).AsEnumerable().Select(r => r.Field<string>("Find")));
         }
 
         [Fact]
