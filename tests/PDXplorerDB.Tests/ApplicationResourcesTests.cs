@@ -53,7 +53,8 @@ namespace PDXplorerDB.Tests
                 ("FolderCreateFail", 1), ("CommandlineErrorSqlExtractFailed", 2), ("CommandlineErrorFileMissing", 3), ("CommandlineErrorPDXFolderConflict", 2),
                 ("CommandlineErrorPDXFileConflict", 2), ("CommandlineErrorTwoFolders", 1), ("CommandlineErrorSourceMissing", 2),
                 ("CommandlineErrorTargetFailed", 2), ("CommandlineErrorTargetRootMissing", 2), ("CommandlineErrorSourceEmpty", 2),
-                ("EncryptedFilename", 1), ("DecryptedFilename", 1),
+                ("EncryptedFilename", 1), ("DecryptedFilename", 1), ("FilesSaved:{0}", 1), ("FilesSaved:{0}Conflicts:{1}", 2),
+                ("OpenAttachment{1}{0}{1}NoDefaultApp", 2),
             };
             foreach (var (key, count) in arguments)
             {
@@ -68,6 +69,16 @@ namespace PDXplorerDB.Tests
             {
                 Assert.True(resources.Single(r => (string)r.Attribute(Xaml + "Key") == key).Value.IndexOf('{') > 0);
             }
+
+            // DatabaseManager.FinalizeImport logs each signature status from its '[', so each has
+            // words, then a code of its own.
+            string[] codes = new[] { "SigningNotSigned", "SigningFileException", "SigningNotValid", "SigningNotAuthenticated", "SigningAppNotAuthenticated",
+                "SigningChainAuthenticated", "SigningChainNotAuthenticated" }
+                .Select(key => resources.Single(r => (string)r.Attribute(Xaml + "Key") == key).Value)
+                .Select(text => text.IndexOf('[') > 0 ? text.Substring(text.IndexOf('[')) : null)
+                .ToArray();
+            Assert.DoesNotContain(null, codes);
+            Assert.Equal(codes.Length, codes.Distinct().Count());
         }
     }
 }
