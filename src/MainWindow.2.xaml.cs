@@ -260,15 +260,26 @@ namespace PDXplorerDB
                                     // Save decrypted encrypted.pdx entry as requested
                                     try
                                     {
+                                        // An AES-GCM package, as EncryptFile_Click writes it, is
+                                        // decrypted by the package manager; false is a wrong password.
+                                        bool? aesGcmSaved = pkgMgr.DecryptAesGcmEntry(pdxFile, entry, dialog.FileName);
+                                        if (aesGcmSaved == false)
+                                        {
+                                            encryptedPdxPassword = TextUtilities.GetStringResource("PasswordRetry", CaseStyle.NoChange);
+                                            continue;
+                                        }
                                         // The ZIP entry password is the entered password followed
                                         // by the package's outer document identifier. The same
                                         // combination must be used when the entry is created.
-                                        pdxFile.Password = GlobalVar.Password + pkgMgr.OuterDocumentIdentifier;
-                                        Log.Debug("{0}: thisDocumentIdentifier= {1}", "AttachmentSaveSelected-NewPwdUsed",
-                                            pkgMgr.OuterDocumentIdentifier);
-                                        using (FileStream output = new FileStream(dialog.FileName, FileMode.Create, FileAccess.Write, FileShare.None))
-                                        using (System.IO.Stream instream = pdxFile.GetInputStream(entry))
-                                            instream.CopyTo(output);
+                                        if (aesGcmSaved == null)
+                                        {
+                                            pdxFile.Password = GlobalVar.Password + pkgMgr.OuterDocumentIdentifier;
+                                            Log.Debug("{0}: thisDocumentIdentifier= {1}", "AttachmentSaveSelected-NewPwdUsed",
+                                                pkgMgr.OuterDocumentIdentifier);
+                                            using (FileStream output = new FileStream(dialog.FileName, FileMode.Create, FileAccess.Write, FileShare.None))
+                                            using (System.IO.Stream instream = pdxFile.GetInputStream(entry))
+                                                instream.CopyTo(output);
+                                        }
                                         // Setting decryptedSave to false before continue ends the
                                         // loop. Because continue jumps to the while test, the
                                         // password-restore lines below are skipped on this path.

@@ -407,7 +407,7 @@ namespace PDXplorerDB
                     // admits both http and https but rejects schemes like file or mailto.
                     var b = new UriBuilder(textBox.Text);
                     if (b.Scheme.StartsWith("http"))
-                        Process.Start(new System.Diagnostics.ProcessStartInfo(b.Uri.AbsoluteUri));
+                        Process.Start(new System.Diagnostics.ProcessStartInfo(b.Uri.AbsoluteUri) { UseShellExecute = true });
                 }
             }
             catch (Exception ex)

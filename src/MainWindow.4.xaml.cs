@@ -518,11 +518,11 @@ proprietarySerialIdentifier CDATA #IMPLIED
   thisDocumentIdentifier=""{packageId}""
   thisDocumentGenerationDateTime=""{nowUtc}""
   thisDocumentModificationDateTime=""{nowUtc}""
-  originatedByContactName=""{pkgMgr.PkgContactName}""
-  originatedByContactUniqueIdentifier=""{pkgMgr.PkgContactId}""
-  packageType=""{pkgMgr.PkgPackageType}""
-  dataSource=""{pkgMgr.PkgDataSource}""
-  thisDocumentCopyright=""{pkgMgr.PkgCopyright}""
+  originatedByContactName=""{System.Security.SecurityElement.Escape(pkgMgr.PkgContactName)}""
+  originatedByContactUniqueIdentifier=""{System.Security.SecurityElement.Escape(pkgMgr.PkgContactId)}""
+  packageType=""{System.Security.SecurityElement.Escape(pkgMgr.PkgPackageType)}""
+  dataSource=""{System.Security.SecurityElement.Escape(pkgMgr.PkgDataSource)}""
+  thisDocumentCopyright=""{System.Security.SecurityElement.Escape(pkgMgr.PkgCopyright)}""
   description=""{TextUtilities.GetStringResource("OuterPdxDescription", CaseStyle.NoChange)}""
   >
  <AdditionalAttributes groupLabel=""Encryption"">
@@ -574,10 +574,10 @@ proprietarySerialIdentifier CDATA #IMPLIED
         /// </summary>
         private void AppReleaseLink_RequestNavigate(object sender, RequestNavigateEventArgs e) {
             try {
-                // On .NET Framework, ProcessStartInfo defaults to UseShellExecute = true, which
-                // lets a URL be opened by the default browser. Setting it to false would make
-                // Process.Start try to run the URL as an executable.
-                Process.Start(new ProcessStartInfo(string.Format("{0}?s=pdr&r={1}&h={2}", e.Uri.AbsoluteUri, GlobalVar.ApplicationRelease, PackageUtilities.GetSourceGeneratorUriSafe(pkgMgr.PdxPackageGenerator, pkgMgr.PackageGeneratorName))));
+                // UseShellExecute = true lets the default browser open the URL. On .NET it
+                // defaults to false, which would make Process.Start try to run the URL as an
+                // executable.
+                Process.Start(new ProcessStartInfo(string.Format("{0}?s=pdr&r={1}&h={2}", e.Uri.AbsoluteUri, GlobalVar.ApplicationRelease, PackageUtilities.GetSourceGeneratorUriSafe(pkgMgr.PdxPackageGenerator, pkgMgr.PackageGeneratorName))) { UseShellExecute = true });
             } catch (Exception ex) {
                 // Browser launch failures are logged and otherwise ignored.
                 Log.Error(ex);
@@ -594,7 +594,7 @@ proprietarySerialIdentifier CDATA #IMPLIED
         /// </summary>
         private void OnlineHelpLink_RequestNavigate(object sender, RequestNavigateEventArgs e) {
             try {
-                Process.Start(new ProcessStartInfo(string.Format("{0}?s=pdr&r={1}&h={2}", e.Uri.AbsoluteUri, GlobalVar.ApplicationRelease.Replace(".", string.Empty), PackageUtilities.GetSourceGeneratorUriSafe(pkgMgr.PdxPackageGenerator, pkgMgr.PackageGeneratorName))));
+                Process.Start(new ProcessStartInfo(string.Format("{0}?s=pdr&r={1}&h={2}", e.Uri.AbsoluteUri, GlobalVar.ApplicationRelease.Replace(".", string.Empty), PackageUtilities.GetSourceGeneratorUriSafe(pkgMgr.PdxPackageGenerator, pkgMgr.PackageGeneratorName))) { UseShellExecute = true });
             } catch (Exception ex) {
                 // As with the other links, only the log records a failed launch.
                 Log.Error(ex);

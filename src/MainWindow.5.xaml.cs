@@ -28,7 +28,7 @@ namespace PDXplorerDB
       try
       {
         _ = Process.Start(new ProcessStartInfo(
-          $@"{e.Uri.AbsoluteUri}?s=pdr&r={GlobalVar.ApplicationRelease.Replace(".", string.Empty)}&h={PackageUtilities.GetSourceGeneratorUriSafe(pkgMgr.PdxPackageGenerator, pkgMgr.PackageGeneratorName)}&m={pkgMgr.MessageID}"));
+          $@"{e.Uri.AbsoluteUri}?s=pdr&r={GlobalVar.ApplicationRelease.Replace(".", string.Empty)}&h={PackageUtilities.GetSourceGeneratorUriSafe(pkgMgr.PdxPackageGenerator, pkgMgr.PackageGeneratorName)}&m={pkgMgr.MessageID}") { UseShellExecute = true });
       }
       catch (Exception ex)
       {
@@ -225,7 +225,7 @@ namespace PDXplorerDB
             // without a message.
             if (builder.Scheme.StartsWith("http"))
             {
-              _ = Process.Start(new ProcessStartInfo(builder.Uri.AbsoluteUri));
+              _ = Process.Start(new ProcessStartInfo(builder.Uri.AbsoluteUri) { UseShellExecute = true });
             }
           }
         }

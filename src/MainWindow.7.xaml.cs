@@ -183,6 +183,7 @@ namespace PDXplorerDB
                 if (!ValidateCommandLine(LicenseInfo.BatchExport))
                 {
                     Close();
+                    return;
                 }
 
                 // onetime export (close after) with correct license to use command line
@@ -198,6 +199,7 @@ namespace PDXplorerDB
                         }
                     }
                     Close();
+                    return;
                 }
 
                 // Next: Interactive startup

@@ -103,6 +103,7 @@ namespace PDXplorerDB
                         {
                             // Save .sqlite file in package
                             sqlFile = Path.Combine(TargetResultsFolder, packageName, packageName + ".sqlite");
+                            Directory.CreateDirectory(Path.Combine(TargetResultsFolder, packageName));
                         }
                         else
                         {

@@ -363,8 +363,8 @@ namespace PDXplorerDB
                                             throw new System.Exception(TextUtilities.GetStringResource("EncryptInnerPackageReadFail", CaseStyle.SentenceCase), ex);
                                         }
                                     }
-                                } while (getNewPassword && !IsDecrypted); // If we don't have something, reject the save and go back without opening any file.
-                                if (!retrySetPwd || !IsDecrypted) // If we reject, there is nothing to extract.
+                                } while (retrySetPwd && getNewPassword && !IsDecrypted); // If we don't have something, reject the save and go back without opening any file; a command-line password is tried once.
+                                if (!IsDecrypted) // If we reject, there is nothing to extract.
                                 {
                                     IsDecrypted = returnValue = false;
                                     GlobalVar.Password = thisPassword;
@@ -373,7 +373,7 @@ namespace PDXplorerDB
                             }
                         }
 
-                        if (!IsDecrypted && !commandLinePassword)
+                        if (!IsDecrypted && !(commandLinePassword && HasEncryptedPdx))
                         {
                             // Set source values.
                             returnValue = ConvertPackageData(pkgBeginTime, zeXml, pdxZip);
@@ -761,6 +761,32 @@ namespace PDXplorerDB
                     throw new PdxAuthenticationFailedException(
                         "Incorrect password, or the package is corrupted/tampered.", icte);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Writes the encrypted.pdx entry of an AES-GCM package decrypted with the global password.
+        /// </summary>
+        /// <returns>Null when the package's pdx.xml names another cipher, false for a wrong password.</returns>
+        internal bool? DecryptAesGcmEntry(ZipFile pdxZip, ZipEntry encryptedEntry, string outputFile)
+        {
+            EncryptionInfo? info;
+            using (Stream xmlStream = pdxZip.GetInputStream(pdxZip.GetEntry("pdx.xml")))
+            {
+                info = GetEncryptionInfo(xmlStream);
+            }
+            if (!string.Equals(info?.Cipher, "AES-GCM", StringComparison.Ordinal))
+            {
+                return null;
+            }
+            try
+            {
+                DecryptAesGcmEntryToFile(pdxZip, encryptedEntry, outputFile, GlobalVar.Password + OuterDocumentIdentifier, info.KdfSaltB64!, info.NonceB64!);
+                return true;
+            }
+            catch (PdxAuthenticationFailedException)
+            {
+                return false;
             }
         }
 

@@ -320,14 +320,14 @@ internal class PackageUtilities
     }
 
     /// <summary>
-    /// Matches the drive by exact root string, such as "C:\". A relative path, a UNC path or a
-    /// different letter case returns 0, so the space check fails.
+    /// Matches the drive by root string, such as "C:\", ignoring case. A relative path or a UNC
+    /// path returns 0, so the space check fails.
     /// </summary>
     internal static long GetUserAvailableSpace(string targetPath)
     {
         foreach (DriveInfo drive in DriveInfo.GetDrives())
         {
-            if (drive.IsReady && drive.Name.Equals(Path.GetPathRoot(targetPath)))
+            if (drive.IsReady && drive.Name.Equals(Path.GetPathRoot(targetPath), StringComparison.OrdinalIgnoreCase))
                 return drive.AvailableFreeSpace;
         }
 
