@@ -154,10 +154,19 @@ namespace PDXplorerDB
             }
         }
         /// <summary>
-        /// Not backed by a column; AttachmentTable.Add sets it to the row's one-based position when
-        /// the row is added.
+        /// AttachmentTable.Add sets it to the row's one-based position when the row is added.
         /// </summary>
-        public int RowNumber { get; set; }
+        public int RowNumber
+        {
+            get
+            {
+                return (int)this["rowNumber"];
+            }
+            set
+            {
+                this["rowNumber"] = value;
+            }
+        }
         #endregion properties
     }
 }

@@ -1504,6 +1504,9 @@ proprietarySerialIdentifier CDATA #IMPLIED
     description=""{11}""
     />
  </Attachments>
+ <Contacts>
+  <Contact contactName=""{4}"" contactUniqueIdentifier=""{5}"" contactIdentifier=""{5}""/>
+ </Contacts>
 </ProductDataeXchangePackage>";
 
         /// <summary>

@@ -53,7 +53,7 @@ namespace PDXplorerDB
         /// <param name="ds"></param>
         /// <param name="pdxPathFile"></param>
         /// <param name="jobStart"></param>
-        /// <param name="anotherInstanceOpen">True to make the data filename unique by appending the ProcessId</param>
+        /// <param name="anotherInstanceOpen">Whether another instance runs; a data filename that is already taken gets the ProcessId appended either way</param>
         /// <param name="signatureStatus"></param>
         /// <param name="attachmentStatus"></param>
         /// <returns>True if successful, false on error or unsuccessful import</returns>
@@ -64,7 +64,7 @@ namespace PDXplorerDB
             string dataPathFile = String.Empty;
             do
             {
-                SQLiteFilename = $"PDXplorer{(anotherInstanceOpen && UniqueId > -1 ? (Process.GetCurrentProcess().Id + UniqueId).ToString() : string.Empty)}-{Path.GetFileNameWithoutExtension(pdxPathFile)}-{jobStart.ToString("yyyyMMddTHHmmss")}.sqlite";
+                SQLiteFilename = $"PDXplorer{(UniqueId > -1 ? (Process.GetCurrentProcess().Id + UniqueId).ToString() : string.Empty)}-{Path.GetFileNameWithoutExtension(pdxPathFile)}-{jobStart.ToString("yyyyMMddTHHmmss")}.sqlite";
 
                 dataPathFile = Path.Combine(WorkingDirectory, SQLiteFilename);
 
@@ -108,11 +108,12 @@ namespace PDXplorerDB
                     {
                         transaction.Rollback();
                         Log.Error(ex);
+                        DBConnection.Close();
+                        return false;
                     }
-                    _ = FinalizeImport(dbCommand, Path.GetFileName(pdxPathFile), SQLiteFilename, ds, jobStart, signatureStatus, attachmentStatus);
+                    isSuccess = FinalizeImport(dbCommand, Path.GetFileName(pdxPathFile), SQLiteFilename, ds, jobStart, signatureStatus, attachmentStatus);
                 }
                 transaction.Commit();
-                isSuccess = true;
             }
 
             DBConnection.Close();
@@ -164,6 +165,7 @@ namespace PDXplorerDB
             catch (Exception ex)
             {
                 Log.Error(ex);
+                throw;
             }
         }
 
@@ -203,6 +205,7 @@ namespace PDXplorerDB
             catch (Exception ex)
             {
                 Log.Error(ex);
+                throw;
             }
         }
 

@@ -542,6 +542,9 @@ proprietarySerialIdentifier CDATA #IMPLIED
     description=""{TextUtilities.GetStringResource("OuterPdxDescription", CaseStyle.NoChange)}""
     />
  </Attachments>
+ <Contacts>
+  <Contact contactName=""{System.Security.SecurityElement.Escape(pkgMgr.PkgContactName)}"" contactUniqueIdentifier=""{System.Security.SecurityElement.Escape(pkgMgr.PkgContactId)}"" contactIdentifier=""{System.Security.SecurityElement.Escape(pkgMgr.PkgContactId)}""/>
+ </Contacts>
 </ProductDataeXchangePackage>";
 
             // Only the text is returned; writing it to disk and choosing the encoding is left to

@@ -740,7 +740,9 @@ namespace PDXplorerDB
             using (FileStream output = new FileStream(outputFile, FileMode.Create, FileAccess.Write, FileShare.None))
             {
                 byte[] inBuf = new byte[1024 * 1024];
-                byte[] outBuf = new byte[cipher.GetOutputSize(inBuf.Length)];
+                // Decryption holds back the last 16 bytes read as a possible tag, so a later read can
+                // give out up to a block more than it took in.
+                byte[] outBuf = new byte[inBuf.Length + 16];
 
                 int n;
                 while ((n = input.Read(inBuf, 0, inBuf.Length)) > 0)

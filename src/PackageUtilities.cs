@@ -42,7 +42,8 @@ internal class PackageUtilities
                     return entry.Name;
             }
 
-            if (PDXEntryEndsWith(entry, NormalizeFileToken(universalResourceIdentifier)))
+            if (NormalizeFileToken(universalResourceIdentifier).Length > 0
+                    && PDXEntryEndsWith(entry, NormalizeFileToken(universalResourceIdentifier)))
                 return entry.Name;
 
             if (!string.IsNullOrWhiteSpace(referenceName)
@@ -95,15 +96,13 @@ internal class PackageUtilities
         if (genClass == GeneratorClass.NotSpecified)
             return "nogen";
 
-        // Lower-casing happens here, before the mixed-case Contains tests below, so those tests
-        // can never match.
         var prepName = genName
             .ToLower()
             .Replace("version", string.Empty)
             .Replace("ver.", string.Empty)
             .Replace("ver", string.Empty);
-        if (prepName.Contains("ConceptLogix") && prepName.Contains("Aras") && !prepName.Contains("/"))
-            prepName = "ConceptLogix/Aras/0/0";
+        if (prepName.Contains("conceptlogix") && prepName.Contains("aras") && !prepName.Contains("/"))
+            prepName = "conceptlogix/aras/0/0";
         prepName = System.Text.RegularExpressions.Regex.Replace(prepName, "[^a-z0-9./]", string.Empty);
 
         var parts = new List<string>(4);
@@ -241,8 +240,7 @@ internal class PackageUtilities
             if (string.IsNullOrWhiteSpace(fileIdentifier) || !universalCandidateFilename.StartsWith(fileIdentifier + "."))
                 return universalCandidateFilename;
 
-            // Replace removes every "fileIdentifier." in the name, not only the leading one.
-            return universalCandidateFilename.Replace(fileIdentifier + ".", string.Empty);
+            return universalCandidateFilename.Substring(fileIdentifier.Length + 1);
         }
         else
             return GetCleanFilename(referenceName);
@@ -315,8 +313,8 @@ internal class PackageUtilities
     internal static bool UserHasAvailableSpace(string targetPath, long bytesNeeded, int minimumFreeDiskMB = 1)
     {
         // The reserve is in MiB. With the default of 1, a 10-byte request needs more than
-        // 1,048,586 free bytes. A minimumFreeDiskMB value of 2048 or more overflows int.
-        return GetUserAvailableSpace(targetPath) > (bytesNeeded + minimumFreeDiskMB * 1024 * 1024);
+        // 1,048,586 free bytes.
+        return GetUserAvailableSpace(targetPath) > (bytesNeeded + minimumFreeDiskMB * 1024L * 1024);
     }
 
     /// <summary>

@@ -56,6 +56,8 @@ namespace PDXplorerDB.Tests
                 Strings(connection, "SELECT name, type, pk FROM pragma_table_info('Item')"));
             Assert.Equal(new[] { "Item_Parent_Id|Item|Parent_Id", "Item_itemIdentifier|Item|itemIdentifier", "Item_itemUniqueIdentifier|Item|itemUniqueIdentifier" },
                 Strings(connection, "SELECT m.name, m.tbl_name, i.name FROM sqlite_master m, pragma_index_info(m.name) i WHERE m.type = 'index' ORDER BY m.name"));
+            Assert.Equal(new[] { "45000000|100-001|I1", "45000001|100-002|I2" },
+                Strings(connection, "SELECT Item_Id, itemIdentifier, itemUniqueIdentifier FROM Item ORDER BY Item_Id"));
 
             string[] written = Strings(connection, "SELECT SchemaVersion, DatabaseEndElapsed, ImportStatus || '|' || SignatureStatus FROM PackageInfo")[0].Split('|');
             Assert.Matches("^[0-9a-f]{4}(-[0-9a-f]{4}){7}$", written[0]);
@@ -66,6 +68,20 @@ namespace PDXplorerDB.Tests
             DataRow info = ds.Tables["PackageInfo"].Rows[0];
             Assert.Equal(written[0].Substring(0, 4), info["SchemaVersion"]);
             Assert.Equal("Signed [1]", info["SignatureStatus"]);
+        }
+
+        [Fact]
+        public void DatasetToDatabase_ReturnsFalseAndKeepsNoRows_WhenARowCannotBeWritten()
+        {
+            DataSet ds = SmallDataSet();
+            ds.Tables["Item"].Rows.Add(45000000, "100-003", "I3", 46000000);
+            var database = new DatabaseManager(folder);
+            Assert.False(database.DatasetToDatabase(ds, "bracket.pdx", new DateTime(2026, 3, 4, 5, 6, 7), false, "Signed [1]", string.Empty));
+
+            using var connection = new SQLiteConnection($"Data Source={Path.Combine(folder, database.SQLiteFilename)}");
+            connection.Open();
+            using var count = new SQLiteCommand("SELECT count(*) FROM sqlite_master WHERE type = 'table'", connection);
+            Assert.Equal(0L, count.ExecuteScalar());
         }
 
         [Fact]

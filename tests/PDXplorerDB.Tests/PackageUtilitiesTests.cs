@@ -28,6 +28,7 @@ namespace PDXplorerDB.Tests
             Assert.Equal("files/F2.draw.dwg", PackageUtilities.PDXEntryFilename(zip, "file://draw.dwg", "F2", null));
             Assert.Equal("notes/readme.txt", PackageUtilities.PDXEntryFilename(zip, @"file:\\notes\readme.txt", string.Empty, null));
             Assert.Equal("photo.png", PackageUtilities.PDXEntryFilename(zip, "https://www.vendor.example/photo", string.Empty, "photo.png"));
+            Assert.Equal("photo.png", PackageUtilities.PDXEntryFilename(zip, " ", string.Empty, "photo.png"));
             // The first entry that passes any test wins over a more specific later entry.
             Assert.Equal("F1.spec.pdf", PackageUtilities.PDXEntryFilename(zip, "file://spec.pdf", string.Empty, null));
             Assert.Equal(string.Empty, PackageUtilities.PDXEntryFilename(zip, "file://absent.bin", "F9", "absent.bin"));
@@ -67,6 +68,7 @@ namespace PDXplorerDB.Tests
             Assert.True(free > 2 * 1024 * 1024);
             Assert.True(PackageUtilities.UserHasAvailableSpace(target, 1));
             Assert.False(PackageUtilities.UserHasAvailableSpace(target, free));
+            Assert.False(PackageUtilities.UserHasAvailableSpace(target, 1, 4000000));
         }
     }
 }
