@@ -282,7 +282,8 @@ namespace PDXplorerDB
                                         }
                                         // Setting decryptedSave to false before continue ends the
                                         // loop. Because continue jumps to the while test, the
-                                        // password-restore lines below are skipped on this path.
+                                        // password is restored here as well as below.
+                                        GlobalVar.Password = originalGlobalPassword;
                                         decryptedSave = false;  // Okay exit do..while
                                         continue;
                                     }

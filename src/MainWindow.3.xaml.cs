@@ -62,10 +62,10 @@ namespace PDXplorerDB
                 if (dg.Name == LastGridClicked && column.Header.ToString() == LastColumnClicked)
                     LastDirection = LastDirection == ListSortDirection.Ascending ? ListSortDirection.Descending : ListSortDirection.Ascending;
 
-                // ToTable copies only the rows the view currently exposes, in its current order,
-                // so any active filter also limits what gets sorted.
+                // Every row of the grid's table is sorted, including those that an active filter
+                // hides, so clearing the filter later shows them again.
                 var dataView = (DataView)dg.ItemsSource;
-                var dt = dataView.ToTable();
+                var dt = dataView.Table.Copy();
                 dt.TableName = dg.Name.Replace("_DataGrid", "_Sort");
 
                 var dv = new DataView();
@@ -76,12 +76,13 @@ namespace PDXplorerDB
                     // Sort and display the data.
                     IComparer<object> comparer = new AlphanumericComparator(LastDirection);
                     // Field<string> needs the column to hold strings. CopyToDataTable throws when
-                    // there are no rows, so an empty or fully filtered grid ends in the catch and
-                    // returns false.
+                    // there are no rows, so an empty grid ends in the catch and returns false.
                     dt = dv.Table.AsEnumerable().OrderBy(x => (object)x.Field<string>(columnName), comparer).CopyToDataTable();
-                    // The grid now binds to a view over a new table, so the RowFilter set on the
-                    // old view no longer applies.
-                    dg.ItemsSource = dt.AsDataView();
+                    // The grid now binds to a view over a new table, which keeps the old view's
+                    // RowFilter.
+                    var sortedView = dt.AsDataView();
+                    sortedView.RowFilter = dataView.RowFilter;
+                    dg.ItemsSource = sortedView;
                 }
 
                 // These are recorded only after a successful sort, so a failed sort does not count

@@ -439,9 +439,10 @@ namespace PDXplorerDB
       {
         Log.Error(ex);
         _ = MessageBox.Show(ex.Message, TextUtilities.GetStringResource("QueryErrorTC", CaseStyle.TitleCase));
+        dataTable = null;
       }
       // The connection closes whether the query worked or failed; on failure the method returns
-      // null, because dataTable is assigned only when the fill starts.
+      // null.
       sqlCon.Close();
 
       return dataTable;

@@ -1035,11 +1035,11 @@ namespace PDXplorerDB {
             }
             // The last element column? Expand data grid columns with cell data to available width
             for (var gridIndex = dataGrid.Columns.Count - 1; (gridIndex >= 0); gridIndex--) {
-                if (dataGrid.Columns[gridIndex].Visibility != Visibility.Visible) {
+                if (dataGrid.ColumnFromDisplayIndex(gridIndex).Visibility != Visibility.Visible) {
                     continue;
                 }
 
-                dataGrid.Columns[gridIndex].Width = DataGridLength.Auto;
+                dataGrid.ColumnFromDisplayIndex(gridIndex).Width = DataGridLength.Auto;
                 break;
             }
 

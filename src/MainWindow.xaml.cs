@@ -84,7 +84,7 @@ namespace PDXplorerDB
                 if (GlobalVar.CommandLineOptions.HasFlag(CommandLineOption.SaveSql))
                 {
                     // Validate free disk space on target folder
-                    if (!PackageUtilities.UserHasAvailableSpace(TargetResultsFolder, 10485760, 1))
+                    if (!PackageUtilities.UserHasAvailableSpace(TargetResultsFolder, 10485760, MinimumFreeDiskMB))
                     {
                         MessageBox.Show(TextUtilities.GetStringResource("CommandlineErrorDiskSpace", CaseStyle.SentenceCase),
                                         TextUtilities.GetStringResource("CommandlineErrorTC", CaseStyle.SentenceCase) + ":" + folderIndex.ToString(fileNameFormat));
@@ -363,7 +363,7 @@ namespace PDXplorerDB
                     {
                         if (!FileExists(arg))
                         {
-                            MessageBox.Show(String.Format(TextUtilities.GetStringResource("CommandlineErrorFileMissing", CaseStyle.SentenceCase), Environment.NewLine, Path.GetDirectoryName(arg), TextUtilities.GetStringResource("CommandlineErrorTC", CaseStyle.SentenceCase)));
+                            MessageBox.Show(String.Format(TextUtilities.GetStringResource("CommandlineErrorFileMissing", CaseStyle.SentenceCase), Environment.NewLine, arg), TextUtilities.GetStringResource("CommandlineErrorTC", CaseStyle.SentenceCase));
                             return false;
                         }
                         else if (GlobalVar.CommandLineOptions.HasFlag(CommandLineOption.ProcessSourceFolder))

@@ -50,7 +50,7 @@ namespace PDXplorerDB.Tests
             {
                 ("AppReleaseText", 1), ("LocalDateTime", 1), ("EncryptTooltipSave", 0), ("EncryptTooltipExport", 0), ("AttachmentNotFound", 1),
                 ("EncryptPackageFailed", 1), ("FileError", 1), ("CopyrightValue", 1), ("AttributeValueWithNote", 2), ("FolderDeleteFail", 1),
-                ("FolderCreateFail", 1), ("CommandlineErrorSqlExtractFailed", 2), ("CommandlineErrorFileMissing", 3), ("CommandlineErrorPDXFolderConflict", 2),
+                ("FolderCreateFail", 1), ("CommandlineErrorSqlExtractFailed", 2), ("CommandlineErrorFileMissing", 2), ("CommandlineErrorPDXFolderConflict", 2),
                 ("CommandlineErrorPDXFileConflict", 2), ("CommandlineErrorTwoFolders", 1), ("CommandlineErrorSourceMissing", 2),
                 ("CommandlineErrorTargetFailed", 2), ("CommandlineErrorTargetRootMissing", 2), ("CommandlineErrorSourceEmpty", 2),
                 ("EncryptedFilename", 1), ("DecryptedFilename", 1), ("FilesSaved:{0}", 1), ("FilesSaved:{0}Conflicts:{1}", 2),
