@@ -42,8 +42,7 @@ internal class PackageUtilities
                     return entry.Name;
             }
 
-            if (NormalizeFileToken(universalResourceIdentifier).Length > 0
-                    && PDXEntryEndsWith(entry, NormalizeFileToken(universalResourceIdentifier)))
+            if (PDXEntryEndsWith(entry, NormalizeFileToken(universalResourceIdentifier)))
                 return entry.Name;
 
             if (!string.IsNullOrWhiteSpace(referenceName)
@@ -55,13 +54,14 @@ internal class PackageUtilities
 
     /// <summary>
     /// Both sides are normalized, so "file:" prefixes and backslashes never block a match, and the
-    /// test ignores case. An empty archiveFilename matches every entry.
+    /// test ignores case. An archiveFilename that normalizes to empty matches no entry.
     /// </summary>
     internal static bool PDXEntryEndsWith(ZipEntry entry, string archiveFilename)
     {
         var normalizedEntryName = NormalizeFileToken(entry.Name);
         var normalizedArchiveFilename = NormalizeFileToken(archiveFilename);
-        return normalizedEntryName.EndsWith(normalizedArchiveFilename, StringComparison.OrdinalIgnoreCase);
+        return normalizedArchiveFilename.Length > 0
+            && normalizedEntryName.EndsWith(normalizedArchiveFilename, StringComparison.OrdinalIgnoreCase);
     }
 
     internal static string NormalizeFileToken(string s)
